@@ -6,10 +6,12 @@ public class ScrollUp : MonoBehaviour {
     ScrollRect scroll;
     public Vector3 amount;
     public float time;
+    Vector3 start;
 
     void Awake()
     {
         scroll = GetComponent<ScrollRect>();
+        start = transform.localPosition;
     }
 
     /// <summary>
@@ -19,6 +21,7 @@ public class ScrollUp : MonoBehaviour {
     private void OnEnable()
     {
         iTween.Stop(gameObject);
+        transform.localPosition = start;
         iTween.MoveAdd(gameObject, iTween.Hash("amount", amount, "time", time, "easetype", "linear", "looptype", iTween.LoopType.none, "space", Space.Self));
         
     }

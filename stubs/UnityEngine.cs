@@ -163,7 +163,7 @@ public class Transform : Component
     public Vector3 localScale = Vector3.one;
     public Vector3 eulerAngles;
     internal List<Transform> children = new List<Transform>();
-    Vector3 localPosition;
+    public Vector3 localPosition;
     Transform parentTransform;
     public void Rotate(Vector3 eulers) => eulerAngles += eulers;
 

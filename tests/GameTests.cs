@@ -262,7 +262,7 @@ public class GameTests
         Engine.Run(0.02f);
         menu.credits.SetActive(true);
         Engine.Run(20.02f);
-        Assert.AreEqual(300, menu.credits.transform.position.y, 0.1f);
+        Assert.AreEqual(100, menu.credits.transform.position.y, 0.1f);
         Engine.keys.Add(KeyCode.Escape);
         Engine.Run(0.02f);
         Engine.keys.Clear();
