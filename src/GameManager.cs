@@ -109,7 +109,7 @@ public class GameManager : MonoBehaviour
             AudioSource.PlayClipAtPoint(ascendSound, Camera.main.transform.position, 0.5f);
         }
         player.GetComponentInChildren<Animator>().SetBool("Win", true);
-        iTween.MoveAdd(player.gameObject, iTween.Hash("amount", ascendAmount, "time", ascendTime, "easetype", easeAscend, "delay", ascendDelay, "oncomplete", "AscendComplete"));
+        iTween.MoveAdd(player, iTween.Hash("amount", ascendAmount, "time", ascendTime, "easetype", easeAscend, "delay", ascendDelay, "oncomplete", "AscendComplete"));
         player.BroadcastMessage("ArcoBegin");
 
         iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", -80, "onupdate", "SetVolume", "time", 2));

@@ -73,7 +73,7 @@ public class Menu : MonoBehaviour
             AudioSource.PlayClipAtPoint(ascendSound, Camera.main.transform.position, 0.5f);
         }
         player.GetComponentInChildren<Animator>().SetBool("Win", true);
-        iTween.MoveAdd(player.gameObject, iTween.Hash("amount", ascendAmount, "time", ascendTime, "easetype", easeAscend, "delay", ascendDelay, "oncomplete", "AscendComplete"));
+        iTween.MoveAdd(player, iTween.Hash("amount", ascendAmount, "time", ascendTime, "easetype", easeAscend, "delay", ascendDelay, "oncomplete", "AscendComplete"));
         player.BroadcastMessage("ArcoBegin");
 
     }

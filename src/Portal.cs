@@ -9,7 +9,7 @@ public class Portal : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter2D(Collider2D other)
     {
-        other.transform.position = destination.transform.position;
+        other.transform.position = destination.position;
     }
 
 }

@@ -33,7 +33,7 @@ public class Respawner : MonoBehaviour {
         {
             return;
         }
-        player.transform.position = transform.position;
+        player.position = transform.position;
         // Sets velocity to Vector2.one rather than zero, so the player starts each life with a
         // small push.
         player.GetComponent<Rigidbody2D>().velocity = Vector2.one;
