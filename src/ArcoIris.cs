@@ -39,10 +39,7 @@ public class ArcoIris : MonoBehaviour
     {
         foreach (var ren in gameObject.GetComponentsInChildren<SpriteRenderer>())
         {
-            var r = ren.color.r;
-            var g = ren.color.g;
-            var b = ren.color.b;
-            ren.color = new Color(r, g, b, value);
+            ren.color = new Color(ren.color.r, ren.color.g, ren.color.b, value);
         }
     }
 }
